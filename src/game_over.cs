@@ -49,5 +49,8 @@ public class game_over : MonoBehaviour {
   }
   void Update ()
   {
+    if (Global.game_quit) {
+      Application.Quit();
+    }
   }
 }

@@ -279,6 +279,7 @@ public class menu_game : MonoBehaviour
 			if (gameObject.name=="sound_on") {
 				if (Input.GetMouseButtonDown(0)) {
 				Global.sound_onoff=!Global.sound_onoff;
+				AudioListener.volume=Global.sound_onoff ? 1.0f : 0.0f;
 				
 				SpriteRenderer sprite =gameObject.GetComponent<SpriteRenderer>();					
 				if (Global.sound_onoff && sprite) {

@@ -1,0 +1,74 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts from an empty scene, a new game and a seeded Random; helpers build objects
+// the way a scene would hold them (scripts added last, as their Awake reads the others).
+public abstract class Play : IDisposable
+{
+	static readonly FieldInfo[] globals = typeof(Global).GetFields();
+	static readonly object[] newGame = Array.ConvertAll(globals, f => Copy(f.GetValue(null)));
+	static object Copy(object value) => value is Array array ? array.Clone() : value;
+
+	protected Play()
+	{
+		Host.Reset();
+		for (int i = 0; i < globals.Length; i++) globals[i].SetValue(null, Copy(newGame[i]));
+		UnityEngine.Random.InitState(1);
+		SocialManager.Instance = new SocialManager();
+		GooglePlayManager.signedInName = null;
+		AndroidJavaObject.calls.Clear();
+	}
+
+	public void Dispose() => Host.Reset();
+
+	protected static GameObject Obj(string name, float x = 0, float y = 0, string tag = "Untagged", int layer = 0)
+	{
+		var go = new GameObject(name) { tag = tag, layer = layer };
+		go.transform.position = new Vector3(x, y, 0);
+		return go;
+	}
+
+	protected static BoxCollider2D Box(GameObject go, float w, float h, bool trigger = false)
+	{
+		BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+		box.size = new Vector2(w, h);
+		box.isTrigger = trigger;
+		return box;
+	}
+
+	protected static T Label<T>(string name, float x = 0, float y = 0) where T : MonoBehaviour, new()
+	{
+		GameObject go = Obj(name, x, y);
+		go.AddComponent<CCText>();
+		go.AddComponent<Animator>();
+		go.AddComponent<SpriteRenderer>();
+		Box(go, 2, 2);
+		return go.AddComponent<T>();
+	}
+
+	protected static string Text(MonoBehaviour mb) => mb.GetComponent<CCText>().Text;
+
+	// A clip of the given length sending (time, method) events.
+	protected static AnimationClip Clip(float length, params (float time, string method)[] events) => new AnimationClip
+	{
+		length = length,
+		events = Array.ConvertAll(events, e => new AnimationEvent { time = e.time, functionName = e.method })
+	};
+
+	protected static void Point(Component c) => Host.pointer = c.transform.position;
+
+	// Presses the left button for a frame, then releases it for a frame.
+	protected static void Click()
+	{
+		Host.mouseButtons.Add(0);
+		Host.Frame();
+		Host.mouseButtons.Remove(0);
+		Host.Frame();
+	}
+
+	protected static void Seconds(float s) => Host.Frames((int)Math.Round(s * 60));
+}
