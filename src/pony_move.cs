@@ -251,8 +251,7 @@ void bonus_up_effect(Collider2D other)
 		else {
 		Stioyka();
 		}
-		// This reads as isGrounded OR (zemlia_on AND button) because && binds tighter than |, so a
-		// grounded hero jumps every frame regardless of input.
+		// This reads as (isGrounded OR zemlia_on) AND button because | binds tighter than &&.
 		if (_controller.isGrounded | zemlia_on && Global.androd_control[0]) {
 		Jump();
 		}

@@ -25,41 +25,19 @@ public abstract class Play : IDisposable
 
 	public void Dispose() => Host.Reset();
 
-	protected static GameObject Obj(string name, float x = 0, float y = 0, string tag = "Untagged", int layer = 0)
-	{
-		var go = new GameObject(name) { tag = tag, layer = layer };
-		go.transform.position = new Vector3(x, y, 0);
-		return go;
-	}
-
-	protected static BoxCollider2D Box(GameObject go, float w, float h, bool trigger = false)
-	{
-		BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-		box.size = new Vector2(w, h);
-		box.isTrigger = trigger;
-		return box;
-	}
-
 	protected static T Label<T>(string name, float x = 0, float y = 0) where T : MonoBehaviour, new()
 	{
-		GameObject go = Obj(name, x, y);
+		GameObject go = Level.Obj(name, x, y);
 		go.AddComponent<CCText>();
 		go.AddComponent<Animator>();
 		go.AddComponent<SpriteRenderer>();
-		Box(go, 2, 2);
+		Level.Box(go, 2, 2);
 		return go.AddComponent<T>();
 	}
 
 	protected static string Text(MonoBehaviour mb) => mb.GetComponent<CCText>().Text;
 
-	// A clip of the given length sending (time, method) events.
-	protected static AnimationClip Clip(float length, params (float time, string method)[] events) => new AnimationClip
-	{
-		length = length,
-		events = Array.ConvertAll(events, e => new AnimationEvent { time = e.time, functionName = e.method })
-	};
-
-	protected static void Point(Component c) => Host.pointer = c.transform.position;
+	protected static void Point(Component c) => Host.pointer = c.transform.position + new Vector3(0, 1, 0);
 
 	// Presses the left button for a frame, then releases it for a frame.
 	protected static void Click()
