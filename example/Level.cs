@@ -68,14 +68,14 @@ public static class Level
 
 	public static GameObject Wall(float x)
 	{
-		GameObject go = Obj("wall", x, 0, "Untagged", wall);
+		GameObject go = Obj("wall", x, -2, "Untagged", wall);
 		Box(go, 2, 40);
 		return go;
 	}
 
 	static burger Burger(string name, bool golova)
 	{
-		GameObject go = Prefab(name, "Untagged", 1, 0);
+		GameObject go = Prefab(name, "Untagged", 2, 0);
 		burger b = go.AddComponent<burger>();
 		b.FX = Prefab("FX");
 		b.SOUND = Sounds(1);
@@ -119,8 +119,8 @@ public static class Level
 		GameObject go = Obj("zombi", 0, 0, tag, enemy, root);
 		Box(go, 4, 9.8f, false, 0.2f).enabled = false;
 		CircleCollider2D circle = go.AddComponent<CircleCollider2D>();
-		circle.radius = 2;
-		circle.offset = new Vector2(0, 2);
+		circle.radius = 1;
+		circle.offset = new Vector2(0, 1);
 		circle.isTrigger = true;
 		circle.enabled = false;
 		go.AddComponent<CharacterController2D>().platformMask = 1 << ground;

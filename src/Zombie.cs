@@ -228,12 +228,8 @@ public class Zombie : MonoBehaviour
       }
       Destroy (other.gameObject);
     }
-    if (other.gameObject.tag == "Player") { // attack hero - !
-    }
-    else {
-      // Non-short-circuit | ; because && binds tighter, only the Player test is combined with the
-      // PARACHUT check, so every other listed tag drops the parachute even on a walker, where
-      // _animator is null.
+      // Non-short-circuit | binds tighter than &&, so touching any listed tag, the hero included,
+      // drops the parachute, and only while the root is PARACHUT.
       if (other.gameObject.tag == "ground" 
         | other.gameObject.tag == "PATTRIK" 
         | other.gameObject.tag == "GARRI"
@@ -252,7 +248,6 @@ public class Zombie : MonoBehaviour
         gameObject.GetComponent <Rigidbody2D>().gravityScale = 300; 
         transform.parent = null;       
       }
-    }
   }   
 
   private void zombi_attack () 

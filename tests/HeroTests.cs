@@ -17,11 +17,9 @@ public class HeroTests : Play
 	float Y => hero.transform.position.y;
 	bool Flip => hero.GetComponent<Puppet2D_GlobalControl>().flip;
 
-	Zombie Zombi(float x, string tag = "ZOMBI")
+	static Zombie Zombi(float x)
 	{
-		Zombie zombie = ((GameObject)Object.Instantiate(Level.ParachuteZombie(tag), new Vector3(x, 0, 0), Quaternion.identity)).transform.FindChild("zombi").GetComponent<Zombie>();
-		zombie.transform.parent = null;
-		zombie.GetComponent<BoxCollider2D>().enabled = zombie.GetComponent<CircleCollider2D>().enabled = true;
+		Zombie zombie = Walker(x);
 		zombie.enabled = false;
 		return zombie;
 	}

@@ -48,5 +48,17 @@ public abstract class Play : IDisposable
 		Host.Frame();
 	}
 
+	// A zombie of the parachute prefab standing on its own at (x, y), its colliders on.
+	protected static Zombie Walker(float x, string tag = "ZOMBI", bool flip = false, float y = 0)
+	{
+		var root = (GameObject)UnityEngine.Object.Instantiate(Level.ParachuteZombie(tag), new Vector3(x, y, 0), Quaternion.identity);
+		Zombie zombie = root.transform.FindChild("zombi").GetComponent<Zombie>();
+		zombie.transform.parent = null;
+		UnityEngine.Object.Destroy(root);
+		zombie.GetComponent<BoxCollider2D>().enabled = zombie.GetComponent<CircleCollider2D>().enabled = true;
+		zombie.GetComponent<Puppet2D_GlobalControl>().flip = flip;
+		return zombie;
+	}
+
 	protected static void Seconds(float s) => Host.Frames((int)Math.Round(s * 60));
 }

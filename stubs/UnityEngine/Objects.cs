@@ -82,7 +82,8 @@ namespace UnityEngine
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 		public T[] GetComponentsInChildren<T>() => transform.Tree().SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
 
-		public static GameObject FindGameObjectWithTag(string tag) => Host.objects.FirstOrDefault(o => o.live && o.tag == tag);
+		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+		public static GameObject[] FindGameObjectsWithTag(string tag) => Host.objects.Where(o => o.live && o.tag == tag).ToArray();
 
 		public void SendMessage(string methodName, object value = null) => Host.Send(this, methodName, value);
 	}
