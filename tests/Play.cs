@@ -60,5 +60,17 @@ public abstract class Play : IDisposable
 		return zombie;
 	}
 
+	// Pattrik or Garry with its "healt" bar, in the scene or as the shop's prefab.
+	protected static T Helper<T>(string tag, float x, bool prefab = false) where T : MonoBehaviour, new()
+	{
+		GameObject go = prefab ? Host.Prefab(tag) : Level.Obj(tag, x, 0);
+		go.tag = tag;
+		go.layer = Level.player;
+		Level.Box(go, 4, 8);
+		Level.Obj("healt", x, 9, parent: go);
+		go.AddComponent<Puppet2D_GlobalControl>();
+		return go.AddComponent<T>();
+	}
+
 	protected static void Seconds(float s) => Host.Frames((int)Math.Round(s * 60));
 }

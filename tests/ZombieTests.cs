@@ -8,14 +8,6 @@ public class ZombieTests : Play
 
 	static float X(Component c) => c.transform.position.x;
 
-	static T Helper<T>(string tag, float x) where T : MonoBehaviour, new()
-	{
-		GameObject go = Level.Obj(tag, x, 0, tag, Level.player);
-		Level.Box(go, 4, 8);
-		Level.Obj("healt", x, 9, parent: go);
-		return go.AddComponent<T>();
-	}
-
 	[Fact]
 	public void The_spawner_releases_the_wave_and_the_last_kill_raises_it()
 	{
