@@ -23,7 +23,7 @@ public abstract class Play : IDisposable
 		AndroidJavaObject.calls.Clear();
 	}
 
-	public void Dispose() => Host.Reset();
+	public virtual void Dispose() => Host.Reset();
 
 	protected static T Label<T>(string name, float x = 0, float y = 0) where T : MonoBehaviour, new()
 	{
