@@ -173,4 +173,87 @@ public class HighscoreTests : Play
 		Press(Global.str_back);
 		Assert.Equal(string.Format(Global.str_shop_money, 10), Drawn("Window").Single());
 	}
+
+	static int Listeners => Singletone<GooglePlayConnection>.instance.listeners.Values.Sum(l => l.Count) + Singletone<GooglePlayManager>.instance.listeners.Values.Sum(l => l.Count);
+
+	[Fact]
+	public void On_android_google_play_names_the_player_shows_the_board_and_submits_a_score_once()
+	{
+		Application.platform = RuntimePlatform.Android;
+		Application.loadedLevelName = "1";
+		GooglePlayManager play = Singletone<GooglePlayManager>.instance;
+		int shown = play.leaderBoardsShown;
+		Global.num_score = 250;
+		Global.star_send = true;
+		Host.Frame();
+		Assert.Contains(string.Format(Global.str_name_score[0], "error: signed out", 250), Drawn("Label"));
+		Assert.Equal((250L, false), (play.GetLeaderBoard("leaderboard_easy").score, Global.star_send));
+		GooglePlayManager.signedInName = "Bob";
+		Singletone<GooglePlayConnection>.instance.connect();
+		Host.Frame();
+		Assert.Contains(string.Format(Global.str_name_score[0], "Bob", 250), Drawn("Label"));
+		Press(Leaders);
+		Assert.Equal(shown + 1, play.leaderBoardsShown);
+		Singletone<GooglePlayConnection>.instance.dispatch("player_disconnected");
+		Host.Frame();
+		Assert.Contains(string.Format(Global.str_name_score[0], "Player disconnected", 250), Drawn("Label"));
+		Assert.Equal(5, Listeners);
+		UnityEngine.Object.Destroy(hs.gameObject);
+		Host.Frame();
+		Assert.Equal(0, Listeners);
+	}
+
+	[Fact]
+	public void On_android_an_interstitial_loads_first_and_shows_at_the_next_level_change()
+	{
+		Application.platform = RuntimePlatform.Android;
+		AndroidAdMobController ads = Singletone<AndroidAdMobController>.instance;
+		int shown = ads.interstitialsShown;
+		Host.Frames(3);
+		Assert.Equal(shown, ads.interstitialsShown);
+		Global.violetta_livel = 1;
+		Host.Frames(3);
+		Global.violetta_livel = 2;
+		Host.Frame();
+		Assert.Equal(shown + 2, ads.interstitialsShown);
+	}
+
+	[Fact]
+	public void On_android_escape_opens_the_quit_dialog_once_a_press_and_yes_quits_after_two_seconds()
+	{
+		Application.platform = RuntimePlatform.Android;
+		Host.Frame();
+		Assert.Equal("com.werplay.androidutilities.CallActivity.setObjectName(Highscore)", AndroidJavaObject.calls.Last());
+		int Dialogs() => AndroidJavaObject.calls.Count(c => c.Contains("dialogBoxWithTwoButtons"));
+		Host.keys.Add(KeyCode.Escape);
+		Host.Frames(3);
+		hs.SendMessage("pressedNegative", "Tag 002");
+		Host.keys.Clear();
+		Host.Frame();
+		Host.keys.Add(KeyCode.Escape);
+		Host.Frame();
+		Assert.Equal(2, Dialogs());
+		hs.SendMessage("pressedPositive", "Tag 002");
+		Seconds(1.9f);
+		Assert.False(Host.quit);
+		Seconds(0.2f);
+		Assert.True(Host.quit);
+
+		hs.toastLong("a");
+		hs.toastShort("b");
+		hs.dialogBoxWithOneButton("t", "m", "ok", "", "1");
+		hs.dialogBoxWithThreeButtons("t", "m", "y", "n", "?", "", "3");
+		Assert.Equal(new[] { "toastLong(a)", "toastShort(b)", "dialogBoxWithOneButton(t, m, ok, , 1)", "dialogBoxWithThreeButtons(t, m, y, n, ?, , 3)" },
+			AndroidJavaObject.calls.TakeLast(4).Select(c => c.Substring(c.LastIndexOf('.') + 1)));
+	}
+
+	[Fact]
+	public void Off_android_none_of_it_runs_and_the_web_interface_draws()
+	{
+		Host.keys.Add(KeyCode.Escape);
+		Host.Frames(2);
+		Assert.Empty(AndroidJavaObject.calls);
+		Assert.Equal(0, Listeners);
+		Assert.Equal(new[] { Leaders, Global.str_shop }, Drawn("Button"));
+	}
 }

@@ -91,7 +91,7 @@ public class GooglePlayManager : EventDispatcher
 	public void loadPlayer()
 	{
 		player = signedInName == null ? null : new GooglePlayerTemplate { name = signedInName };
-		dispatch("player_loaded", new GooglePlayResult { isSuccess = player != null, message = player == null ? "no player signed in" : "ok" });
+		dispatch("player_loaded", new GooglePlayResult { isSuccess = player != null, message = player == null ? "signed out" : "ok" });
 	}
 
 	public void submitScore(string leaderboardName, long score)
