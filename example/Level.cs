@@ -141,4 +141,40 @@ public static class Level
 		zombie.FX_ZOMBIGOLOVA = Burger("golova", true).gameObject;
 		return root;
 	}
+
+	static T Label<T>(string name, float x, float y) where T : MonoBehaviour, new()
+	{
+		GameObject go = Obj(name, x, y);
+		go.AddComponent<CCText>();
+		go.AddComponent<Animator>();
+		return go.AddComponent<T>();
+	}
+
+	// The scene builder: level "1" with its HUD, the pistol in the shop and the score board.
+	public static void Build(string level, ScoreServer server)
+	{
+		if (level != "1") return;
+		Ground(0, 200);
+		House(-60);
+		Wall(-75);
+		Wall(75);
+		Hero(0);
+		Obj("zombi_creat", 40, 40).AddComponent<zombi_creat>().zombi_parachut = ParachuteZombie();
+
+		Label<menu_game>("wave", 0, 60).GetComponent<Animator>().clips["animation_wave"] = Clip(3, (2, "delete_wave"));
+		foreach (string name in new[] { "num_score", "num_monet", "num_zombi", "ammo_bob", "healt_bob", "bob_house_life", "healt_zombi", "life_zombi" })
+			Label<menu_game>(name, 0, 70);
+		GameObject pistol = Obj("sh_pistol", -20, 30);
+		pistol.AddComponent<SpriteRenderer>();
+		pistol.AddComponent<Animator>();
+		Box(pistol, 4, 4);
+		pistol.AddComponent<menu_game>();
+
+		Highscore board = Obj("Highscore", 0, 0).AddComponent<Highscore>();
+		board.GetHighscoreUrl = server.Url("gethighscore.php");
+		board.PostScoreUrl = server.Url("postscore.php");
+		board.secretKey = server.secretKey;
+		board.Loading = new Texture2D(32, 32) { name = "loading" };
+		board.hero_icon = Array.ConvertAll(new int[5], i => new Texture2D(48, 48) { name = "hero" });
+	}
 }

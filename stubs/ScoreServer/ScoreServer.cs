@@ -15,7 +15,7 @@ using System.Web;
 public class ScoreServer : IDisposable
 {
 	readonly HttpListener listener = new HttpListener();
-	readonly string secretKey;
+	public readonly string secretKey;
 	// vk_id -> the five lines of the player: photo, name, score, monet, vk_id
 	readonly Dictionary<string, string[]> players = new Dictionary<string, string[]>();
 	public readonly int port;
