@@ -39,8 +39,7 @@ namespace UnityEngine
 	public class Texture : Object { }
 	public class Texture2D : Texture
 	{
-		public int width, height;
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 	}
 
 	public class HideInInspector : Attribute { }
@@ -53,7 +52,7 @@ namespace UnityEngine
 		internal bool prefab;
 		internal List<Component> components = new List<Component>();
 
-		public GameObject(string name = "New Game Object")
+		public GameObject(string name)
 		{
 			this.name = name;
 			components.Add(new Transform { gameObject = this });
@@ -132,7 +131,6 @@ namespace UnityEngine
 		}
 
 		public Transform root => parentTransform == null ? this : parentTransform.root;
-		public int childCount => children.Count;
 		public Transform FindChild(string name) => children.FirstOrDefault(c => c.gameObject.name == name);
 		public void Translate(Vector3 v) => position += v;
 		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));

@@ -91,7 +91,7 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float mass = 1, gravityScale = 1, drag;
+		public float gravityScale = 1, drag;
 		public bool isKinematic, fixedAngle;
 		Vector2 force;
 
@@ -101,7 +101,7 @@ namespace UnityEngine
 		{
 			if (!isKinematic)
 			{
-				velocity += (force / mass + Physics2D.gravity * gravityScale) * dt;
+				velocity += (force + Physics2D.gravity * gravityScale) * dt;
 				velocity *= 1 / (1 + drag * dt);
 			}
 			force = new Vector2();
@@ -111,7 +111,7 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		public static Vector2 gravity = new Vector2(0, -9.81f);
+		internal static readonly Vector2 gravity = new Vector2(0, -9.81f);
 		internal static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
 		// The nearest enabled collider of a live object on a layer in the mask, triggers included.
