@@ -15,7 +15,6 @@ namespace Prime31
 
 		public void move(Vector3 deltaMovement)
 		{
-			isGrounded = false;
 			BoxCollider2D box = GetComponent<BoxCollider2D>();
 			Vector2 half = new Vector2(box.size.x * Math.Abs(transform.localScale.x), box.size.y * Math.Abs(transform.localScale.y)) * 0.5f;
 			Vector2 center = (Vector2)transform.position + box.offset;
