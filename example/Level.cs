@@ -142,7 +142,7 @@ public static class Level
 		return root;
 	}
 
-	static T Label<T>(string name, float x, float y) where T : MonoBehaviour, new()
+	public static T Label<T>(string name, float x, float y) where T : MonoBehaviour, new()
 	{
 		GameObject go = Obj(name, x, y);
 		go.AddComponent<CCText>();

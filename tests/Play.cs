@@ -6,7 +6,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test starts from an empty scene, a new game and a seeded Random; helpers build objects
-// the way a scene would hold them (scripts added last, as their Awake reads the others).
+// the way a scene would hold them (a script added after what its Awake reads).
 public abstract class Play : IDisposable
 {
 	static readonly FieldInfo[] globals = typeof(Global).GetFields();
@@ -27,12 +27,10 @@ public abstract class Play : IDisposable
 
 	protected static T Label<T>(string name, float x = 0, float y = 0) where T : MonoBehaviour, new()
 	{
-		GameObject go = Level.Obj(name, x, y);
-		go.AddComponent<CCText>();
-		go.AddComponent<Animator>();
-		go.AddComponent<SpriteRenderer>();
-		Level.Box(go, 2, 2);
-		return go.AddComponent<T>();
+		T label = Level.Label<T>(name, x, y);
+		label.gameObject.AddComponent<SpriteRenderer>();
+		Level.Box(label.gameObject, 2, 2);
+		return label;
 	}
 
 	protected static string Text(MonoBehaviour mb) => mb.GetComponent<CCText>().Text;
