@@ -228,8 +228,11 @@ public class Zombie : MonoBehaviour
       }
       Destroy (other.gameObject);
     }
-      // Non-short-circuit | binds tighter than &&, so touching any listed tag, the hero included,
-      // drops the parachute, and only while the root is PARACHUT.
+    if (other.gameObject.tag == "Player") { // attack hero - !
+    }
+    else {
+      // Non-short-circuit | binds tighter than &&, so touching any listed tag drops the parachute,
+      // and only while the root is PARACHUT.
       if (other.gameObject.tag == "ground" 
         | other.gameObject.tag == "PATTRIK" 
         | other.gameObject.tag == "GARRI"
@@ -248,6 +251,7 @@ public class Zombie : MonoBehaviour
         gameObject.GetComponent <Rigidbody2D>().gravityScale = 300; 
         transform.parent = null;       
       }
+    }
   }   
 
   private void zombi_attack () 

@@ -31,7 +31,7 @@ public class ZombieTests : Play
 	}
 
 	[Fact]
-	public void A_parachute_drops_when_the_zombie_touches_ground_or_the_hero()
+	public void A_parachuter_keeps_its_parachute_past_the_hero_and_drops_it_on_the_ground()
 	{
 		Level.Hero(20);
 		GameObject[] roots = { Level.ParachuteZombie(), Level.ParachuteZombie() };
@@ -48,7 +48,7 @@ public class ZombieTests : Play
 				if (landed[i] == 0 && zombies[i].transform.parent == null) landed[i] = zombies[i].transform.position.y;
 		}
 		Assert.InRange(landed[0], -0.2f, 0.1f);
-		Assert.InRange(landed[1], 7.5f, 8.1f);
+		Assert.InRange(landed[1], -0.2f, 0.1f);
 		Assert.Equal("delparchut", roots[1].GetComponent<Animator>().state);
 		Assert.True(zombies[1].GetComponent<CircleCollider2D>().enabled);
 		Assert.True(zombies[1].GetComponent<Rigidbody2D>().isKinematic);
