@@ -117,6 +117,8 @@ public class MenuTests : Play
 	[Fact]
 	public void The_weapon_shop_sells_what_the_coins_pay_for_and_blocks_firing_while_hovered()
 	{
+		Level.Ground(0, 100);
+		Level.Hero(30);
 		menu_game pistol = Label<menu_game>("sh_pistol"), gun = Label<menu_game>("sh_gun", 10);
 		float Alpha(menu_game item) => item.GetComponent<SpriteRenderer>().color.a;
 		Global.weapon_num_ammo = 40;
@@ -126,9 +128,16 @@ public class MenuTests : Play
 		Click();
 		Assert.Equal((10, 0, 40f), (Global.num_monet, Global.bob_weapon, Global.weapon_num_ammo));
 
+		// From off the shop, the button goes down on the frame the pointer reaches the item and is
+		// held past a throw's burger.
+		Host.pointer = new Vector3(50, 50, 0);
+		Host.Frame();
 		Point(pistol);
+		Host.mouseButtons.Add(0);
+		Seconds(0.3f);
 		Click();
 		Assert.Equal((5, 1, 100f), (Global.num_monet, Global.bob_weapon, Global.weapon_num_ammo));
+		Assert.DoesNotContain(GameObject.FindGameObjectsWithTag("Untagged"), o => o.name == "burger(Clone)");
 		Host.pointer = new Vector3(50, 50, 0);
 		Host.Frame();
 		Assert.Equal((0.8f, 1f, false), (Alpha(gun), Alpha(pistol), Global.block_animate));

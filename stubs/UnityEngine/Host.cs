@@ -59,9 +59,9 @@ namespace UnityEngine
 				Physics2D.Step();
 				Time.inFixedStep = false;
 			}
+			MouseOver();
 			Dispatch("Update");
 			foreach (Animator animator in Live<Animator>()) animator.Advance(deltaTime);
-			MouseOver();
 			foreach (Event e in guiEvents.ToList().Append(new Event { type = EventType.Repaint }))
 			{
 				Event.current = e;
