@@ -49,8 +49,18 @@ public static class Level
 		return go;
 	}
 
-	public static GameObject Coin() => Prefab("monet", "MONET", 1);
-	public static GameObject Gift(string tag) => Prefab("podarok", tag, 2);
+	// Loot: a trigger to be picked up by, a solid box to land with, and a mass under which a
+	// dead zombie's throw brings a coin down within a couple of seconds a few units away.
+	static GameObject Loot(string name, string tag, float size)
+	{
+		GameObject go = Prefab(name, tag, size);
+		Box(go, size, size, false, -size / 2);
+		go.GetComponent<Rigidbody2D>().mass = 50;
+		return go;
+	}
+
+	public static GameObject Coin() => Loot("monet", "MONET", 1);
+	public static GameObject Gift(string tag) => Loot("podarok", tag, 2);
 
 	public static GameObject Ground(float x, float width)
 	{

@@ -3,7 +3,8 @@ using System.Linq;
 using UnityEngine;
 
 // The start: does Unity's part for level "1" (see Level.cs) and plays about a minute of it:
-// buys the pistol, walks right and fires at the zombies, printing the HUD every second.
+// buys the pistol, walks right and fires at the zombies, then walks over the coins and gifts
+// they dropped, printing the HUD every second.
 class Program
 {
 	static void Main()
@@ -21,7 +22,7 @@ class Program
 			Host.mouseButtons.Clear();
 			if (second == 1) Host.mouseButtons.Add(0);
 			Host.keys.Clear();
-			Host.keys.Add(second <= 3 ? KeyCode.D : KeyCode.Space);
+			Host.keys.Add(second <= 3 || second == 60 ? KeyCode.D : KeyCode.Space);
 			for (int frame = 0; frame < 60; frame++)
 			{
 				Host.Frame();

@@ -133,10 +133,23 @@ public class ZombieTests : Play
 		GameObject[] coins = GameObject.FindGameObjectsWithTag("MONET");
 		Assert.InRange(coins.Length, fewest, most);
 		Assert.All(coins, coin => Assert.True(coin.GetComponent<Rigidbody2D>().velocity.y > 0));
-		Assert.Single(GameObject.FindGameObjectsWithTag("PODARKI1"));
+		GameObject gift = Assert.Single(GameObject.FindGameObjectsWithTag("PODARKI1"));
 		Seconds(1);
 		Assert.True(zombie == null);
 		Assert.Equal((100, 1), (Global.num_score, Global.zombi_kill));
+
+		// The loot comes to rest on the ground (coins that fell on the dying zombie were eaten by it),
+		// and a hero walking over the coins counts them.
+		Seconds(2);
+		coins = coins.Where(coin => coin).ToArray();
+		Assert.NotEmpty(coins);
+		Assert.All(coins, coin => Assert.Equal((0.5f, new Vector2()), (coin.transform.position.y, coin.GetComponent<Rigidbody2D>().velocity)));
+		Assert.Equal(1f, gift.transform.position.y);
+		Object.Destroy(gift);
+		Level.Hero(-12);
+		Host.keys.Add(KeyCode.D);
+		Seconds(3);
+		Assert.Equal(10 + coins.Length, Global.num_monet);
 	}
 
 	[Fact]

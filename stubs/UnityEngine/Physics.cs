@@ -91,7 +91,7 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float gravityScale = 1, drag;
+		public float gravityScale = 1, drag, mass = 1;
 		public bool isKinematic, fixedAngle;
 		Vector2 force;
 
@@ -101,11 +101,21 @@ namespace UnityEngine
 		{
 			if (!isKinematic)
 			{
-				velocity += (force + Physics2D.gravity * gravityScale) * dt;
+				velocity += (force / mass + Physics2D.gravity * gravityScale) * dt;
 				velocity *= 1 / (1 + drag * dt);
 			}
 			force = new Vector2();
-			transform.position += (Vector3)(velocity * dt);
+			Vector2 step = velocity * dt;
+			// A body with a solid collider stops falling on the top of the first solid collider below
+			// it and rests there, as friction soon stops it.
+			Collider2D solid = gameObject.components.OfType<Collider2D>().FirstOrDefault(c => c.enabled && !c.isTrigger);
+			float floor = !isKinematic && solid && step.y < 0 ? Physics2D.Floor(solid) : float.MaxValue;
+			if (floor <= -step.y)
+			{
+				step.y = -floor;
+				velocity = new Vector2();
+			}
+			transform.position += (Vector3)step;
 		}
 	}
 
@@ -127,6 +137,15 @@ namespace UnityEngine
 				hit = new RaycastHit2D { collider = c, distance = t, point = origin + d * t, normal = d * -1 };
 			}
 			return hit.collider ? hit : new RaycastHit2D();
+		}
+
+		// How far the bottom of a solid body is above the first solid collider of another object
+		// below it; colliders the bottom is inside of are passed through.
+		internal static float Floor(Collider2D body)
+		{
+			Vector2 bottom = body.Closest(body.center - new Vector2(0, 1e6f));
+			return Host.Live<Collider2D>().Where(c => !c.isTrigger && c.gameObject != body.gameObject && !c.Contains(bottom + new Vector2(0, 1e-3f)))
+				.Select(c => c.Ray(bottom, new Vector2(0, -1))).Where(t => t >= 0).DefaultIfEmpty(float.MaxValue).Min();
 		}
 
 		// One fixed step: bodies move, then colliders that start to overlap, one a trigger,
