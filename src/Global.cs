@@ -7,6 +7,7 @@ using UnityEngine;
 public static class Global
 {
 	public static int Select_Language = 0;
+	public static bool language_set = false; // the system language has been taken
 	public static bool sound_onoff = true;
 	public static bool game_quit = false;
 

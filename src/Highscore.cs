@@ -416,7 +416,7 @@ public class Highscore : MonoBehaviour
 					// the player's VK page through the page's JavaScript.
 					if (test_mouse_zona(35,30+drov*55,48,48))
 					{
-						if (e.button == 0 && e.isMouse)
+						if (e.button == 0 && e.type == EventType.MouseUp)
 						{
 							string text = "window.open('https://vk.com/id{0}','{1}')";			// Text of button
 							string str = string.Format(text, EscapeJs(vkid_user[i]), EscapeJs(names[i]));
@@ -541,7 +541,7 @@ public class Highscore : MonoBehaviour
 				{
 					if (test_mouse_zona(45+pre*115, 30+dro*90, 48, 48))
 					{
-						if (e.button == 0 && e.isMouse)
+						if (e.button == 0 && e.type == EventType.MouseUp)
 						{
 							// Clicking a friend's photo posts the selected gift picture to that
 							// friend's wall.
@@ -562,7 +562,7 @@ public class Highscore : MonoBehaviour
 				
 				if (test_mouse_zona(15+pre*115, 80+dro*90, 110, 40))
 				{
-					if (e.button == 0 && e.isMouse)
+					if (e.button == 0 && e.type == EventType.MouseUp)
 					{
 						string text = "window.open('https://vk.com/id{0}','{1}')";			// Text of button
 						string str = string.Format(text, EscapeJs(Global.frends_id[counter+frends_start]), EscapeJs(Global.frends_name[counter+frends_start]));
@@ -804,7 +804,7 @@ public class Highscore : MonoBehaviour
 		// 1 marks the VK session. GameApiAndroid sets 2 for Google Play.
 		Global.social_game=1;
 		
-		SocialData user = SM.SocialData[SM.UserId];
+		SocialData user = SM.SocialData.ContainsKey(SM.UserId) ? SM.SocialData[SM.UserId] : new SocialData();
 
         if (SM.SocialData.ContainsKey(SM.UserId))
         {
@@ -904,6 +904,11 @@ public class Highscore : MonoBehaviour
 			Singletone<GooglePlayManager>.instance.removeEventListener("achievement_updated", OnAchivmentUpdated);
 			Singletone<GooglePlayManager>.instance.removeEventListener("player_loaded", OnPlayerInfoLoaded);
 			Singletone<GooglePlayManager>.instance.removeEventListener("score_submited", OnScoreSubmited);
+		}
+
+		if(!Singletone<AndroidAdMobController>.IsDestroyed) {
+			Singletone<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_loaded", OnInterstisialsLoaded);
+			Singletone<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_opened", OnInterstisialsOpen);
 		}
 	}
 	

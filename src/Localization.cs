@@ -10,25 +10,28 @@ public class Localization : MonoBehaviour
 		ctext=gameObject.GetComponent<CCText>();
 		_animator=GetComponent<Animator>();
 
-		// These labels read the language index as it stands before the system-language choice
-		// below is applied.
+		// The system language is taken at the first start only, so a language picked on the flags
+		// stays when the next scene loads. English is the fallback for any system language other
+		// than Russian, English or German.
+		if (!Global.language_set) {
+			Global.language_set=true;
+			Global.Select_Language=1;
+
+			if (Application.systemLanguage == SystemLanguage.Russian)
+				Global.Select_Language = 0;
+
+			if (Application.systemLanguage == SystemLanguage.English)
+				Global.Select_Language = 1;
+		
+			if (Application.systemLanguage == SystemLanguage.German)
+				Global.Select_Language = 2;
+		}
+
 		if (gameObject.name=="control")
 			ctext.Text = Global.str_control[Global.Select_Language];
 
 		if (gameObject.name=="control_android")
 			ctext.Text = Global.str_control_androind[Global.Select_Language];
-
-		// English is the fallback for any system language other than Russian, English or German.
-		Global.Select_Language=1;
-
-		if (Application.systemLanguage == SystemLanguage.Russian)
-			Global.Select_Language = 0;
-
-		if (Application.systemLanguage == SystemLanguage.English)
-			Global.Select_Language = 1;
-		
-		if (Application.systemLanguage == SystemLanguage.German)
-			Global.Select_Language = 2;
 
 	}
 

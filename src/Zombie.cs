@@ -190,7 +190,7 @@ public class Zombie : MonoBehaviour
           // Clearing y on the ground keeps gravity from accumulating while standing.
           if (_controller.isGrounded) {
             _velocity.y = 0;
-            NormalizeZombi();
+            if (zemely) NormalizeZombi();
           }
           // attack_zombi is kept for zombi_attack, which runs later and needs the last hit target.
           if ((attack_zombi = (Physics2D.Raycast (myv4, new Vector2 (Ray_enemey, 0), Ray_distance, domAttack)))) {  

@@ -77,20 +77,20 @@ public class menu_game : MonoBehaviour
 					// The z value of the spawn differs by facing and by helper (-100/10 for 5,
 					// 190/130 for 6), which sets draw order against the player.
 					if (_ikHanlePlayer.flip) {
-						OBJ = (GameObject) Instantiate(CREAT_PATRIK,new Vector3(go_player.transform.position.x,go_player.transform.position.y+4.0f,-100),new Quaternion(0,0,0,0));					
+						OBJ = (GameObject) Instantiate(CREAT_PATRIK,new Vector3(go_player.transform.position.x,go_player.transform.position.y+4.0f,-100),Quaternion.identity);					
 					}
 					else {
-						OBJ = (GameObject) Instantiate(CREAT_PATRIK,new Vector3(go_player.transform.position.x,go_player.transform.position.y+4.0f,10),new Quaternion(0,0,0,0));										
+						OBJ = (GameObject) Instantiate(CREAT_PATRIK,new Vector3(go_player.transform.position.x,go_player.transform.position.y+4.0f,10),Quaternion.identity);										
 					}					
 					AudioSource.PlayClipAtPoint(SOUND[0],transform.position);					
 					}
 					else
 					if (id_weapon==6) {
 						if (_ikHanlePlayer.flip) {
-						OBJ = (GameObject) Instantiate(CREAT_GARRY,new Vector3(go_player.transform.position.x,go_player.transform.position.y+4.0f,190),new Quaternion(0,0,0,0));					
+						OBJ = (GameObject) Instantiate(CREAT_GARRY,new Vector3(go_player.transform.position.x,go_player.transform.position.y+4.0f,190),Quaternion.identity);					
 					}
 					else {
-						OBJ = (GameObject) Instantiate(CREAT_GARRY,new Vector3(go_player.transform.position.x,go_player.transform.position.y+4.0f,130),new Quaternion(0,0,0,0));										
+						OBJ = (GameObject) Instantiate(CREAT_GARRY,new Vector3(go_player.transform.position.x,go_player.transform.position.y+4.0f,130),Quaternion.identity);										
 					}
 						AudioSource.PlayClipAtPoint(SOUND[0],transform.position);
 					}

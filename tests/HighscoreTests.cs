@@ -41,8 +41,10 @@ public class HighscoreTests : Play
 		Tap(r.x + r.width / 2, r.y + r.height / 2);
 	}
 
+	// A click: the button goes down and up in one frame.
 	static void Tap(float x, float y)
 	{
+		Host.GuiEvent(EventType.MouseDown, x, y);
 		Host.GuiEvent(EventType.MouseUp, x, y);
 		Host.Frame();
 	}
@@ -113,6 +115,10 @@ public class HighscoreTests : Play
 	[Fact]
 	public void Signed_in_to_vk_the_panel_shows_the_player_and_reaches_vk()
 	{
+		SocialManager.Instance.IsLoaded = true;
+		SocialManager.Instance.UserId = "42";
+		Host.Frame();
+		Assert.Equal(new[] { Global.str_priglasit, Global.str_nawall, Leaders, Global.str_shop }, Drawn("Button"));
 		SignIn(0);
 		Global.num_score = 300;
 		Host.Frames(3);

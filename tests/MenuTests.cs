@@ -7,13 +7,13 @@ public class LanguageTests : Play
 	[InlineData(SystemLanguage.Russian, 0)]
 	[InlineData(SystemLanguage.German, 2)]
 	[InlineData(SystemLanguage.French, 1)]
-	public void Start_picks_the_system_language_after_writing_the_control_labels(SystemLanguage system, int chosen)
+	public void Start_picks_the_system_language_and_writes_the_control_labels_in_it(SystemLanguage system, int chosen)
 	{
 		Application.systemLanguage = system;
 		Global.Select_Language = 2;
 		Localization control = Label<Localization>("control");
 		Host.Frame();
-		Assert.Equal(Global.str_control[2], Text(control));
+		Assert.Equal(Global.str_control[chosen], Text(control));
 		Assert.Equal(chosen, Global.Select_Language);
 		Localization android = Label<Localization>("control_android");
 		Host.Frame();

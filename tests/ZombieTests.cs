@@ -55,10 +55,9 @@ public class ZombieTests : Play
 	}
 
 	[Fact]
-	public void A_walker_goes_the_way_it_faces_turns_at_a_wall_and_stops_off_the_ground()
+	public void A_walker_goes_the_way_it_faces_turns_at_a_wall_and_stops_at_the_edge()
 	{
 		Level.Wall(15);
-		Level.Ground(0, 400).transform.position = new Vector3(0, -40, 0);
 		var coin = (GameObject)Object.Instantiate(Level.Coin(), new Vector3(8, 2, 0), Quaternion.identity);
 		coin.GetComponent<Rigidbody2D>().gravityScale = 0;
 		Zombie zombie = Walker(0, "ZOMBI", true), black = Walker(-20, "ZOMBIBLACK");
@@ -71,11 +70,9 @@ public class ZombieTests : Play
 		Assert.False(zombie.GetComponent<Puppet2D_GlobalControl>().flip);
 		Assert.Equal(-10f, zombie.transform.position.z);
 
-		while (zombie.transform.position.y > -1) Host.Frame();
-		float edge = X(zombie);
-		while (zombie.transform.position.y > -38) Host.Frame();
-		Assert.InRange(edge, -34, -30);
-		Assert.InRange(X(zombie), edge - 4, edge);
+		Seconds(3);
+		Assert.InRange(X(zombie), -32, -30);
+		Assert.Equal(-0.2f, zombie.transform.position.y, 2);
 	}
 
 	static GameObject Target(string tag, float x) => tag == "Player" ? Level.Hero(x).gameObject
