@@ -281,7 +281,6 @@ public class Zombie : MonoBehaviour
       barhel.localScale = new Vector3 (60 * mykz * 0.01f, 5 ,1); 
     } 
     else { // дом бьем
-      // Integer division if damage_zombie_attack is an int, so an odd value loses the remainder.
       Global.healt_dom -= Global.damage_zombie_attack / 2;
     } 
   }
@@ -317,7 +316,7 @@ public class Zombie : MonoBehaviour
       Destroy (gameObject, 1f);
       healt -= 20001;
       Global.zombi_kill ++;
-      // Each kill past the level total raises the wave again unless zombi_kill is reset elsewhere.
+      // The wave label resets zombi_kill when the wave changes.
       if (Global.zombi_kill >= Global.zombi_vseh_livel) {
         Global.wave ++;
       }

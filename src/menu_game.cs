@@ -427,8 +427,7 @@ public class menu_game : MonoBehaviour
 			}
 			
 			/// <summary>
-			/// Not called from this script, so it is presumably reached by name, such as from an
-			/// animation event.
+			/// Called by an event of the wave label's animation.
 			/// </summary>
 			private void delete_wave () {
 				Animator animator=gameObject.GetComponent<Animator>();

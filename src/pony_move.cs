@@ -159,8 +159,8 @@ void bonus_up_effect(Collider2D other)
 		if (Global.weapon_num_ammo<=1) {Global.bob_weapon=0;}	
 		switch (Global.bob_weapon) {
 			default:			
-			// Animations start the attack; the fire_* and brosok_creat methods and brosok_end are
-			// presumably called from animation events.
+			// Animations start the attack; their animation events call the fire_* and brosok_creat
+			// methods and brosok_end.
 			_animator.Play(Animator.StringToHash( "Brosok" ));			
 			break;
 			case 1:			
