@@ -121,7 +121,7 @@ public class Zombie : MonoBehaviour
     if (transform.root.tag == "PARACHUT") {
       // Colliders stay disabled until this countdown passes zero, and are re-enabled every step
       // afterwards.
-      time_box_disable -= 1 * Time.deltaTime; 
+      time_box_disable -= Time.deltaTime; 
       if (time_box_disable < 0) {
         gameObject.GetComponent <BoxCollider2D>().enabled = true;
         gameObject.GetComponent <CircleCollider2D>().enabled = true;
@@ -163,10 +163,10 @@ public class Zombie : MonoBehaviour
           _animator_zombi.Play (Animator.StringToHash ("Bum"));
         }
         else {  // обычная ходьба
-          Vector3 myv3 = transform.position;
-          Vector3 myv4 = transform.position;
-          myv3.x = myv3.x + normalizedHorizontalSpeed;
-          myv4.y = myv4.y + centery;
+          Vector3 pos_ahead = transform.position;
+          Vector3 pos_middle = transform.position;
+          pos_ahead.x = pos_ahead.x + normalizedHorizontalSpeed;
+          pos_middle.y = pos_middle.y + centery;
           Debug.DrawRay (transform.position, new Vector2 (-normalizedHorizontalSpeed, -0.5f), Color.cyan );
           // Probes ground diagonally behind the walk direction; with no ground below, the zombie
           // stops instead of walking off.
@@ -182,7 +182,7 @@ public class Zombie : MonoBehaviour
             } 
           }
           // A platform hit one unit ahead turns the zombie around.
-          if (Physics2D.Raycast (myv3, new Vector2 (-1, 0), 1, platformMask)) {
+          if (Physics2D.Raycast (pos_ahead, new Vector2 (-1, 0), 1, platformMask)) {
             _ikHanle.flip = !_ikHanle.flip;
             NormalizeZombi();
           }      
@@ -193,7 +193,7 @@ public class Zombie : MonoBehaviour
             if (zemely) NormalizeZombi();
           }
           // attack_zombi is kept for zombi_attack, which runs later and needs the last hit target.
-          if ((attack_zombi = (Physics2D.Raycast (myv4, new Vector2 (Ray_enemey, 0), Ray_distance, domAttack)))) {  
+          if ((attack_zombi = (Physics2D.Raycast (pos_middle, new Vector2 (Ray_enemey, 0), Ray_distance, domAttack)))) {  
             if (transform.tag == "ZOMBI") {
               _animator_zombi.Play (Animator.StringToHash ("Kidaet"));
             } 
@@ -268,17 +268,17 @@ public class Zombie : MonoBehaviour
 	  AudioSource.PlayClipAtPoint (SOUND [0], transform.position);
     }
     else if (attack_zombi && attack && attack_zombi.transform.tag == "PATTRIK") {
-      Pattrik actor = attack_zombi.collider.gameObject.GetComponent <Pattrik>();
-      var myht = (actor.healt = actor.healt - Global.damage_zombie_attack * 2) ;
-      Transform  bar_hel = attack_zombi.collider.gameObject.transform.FindChild ("healt");
+      Pattrik pattrik = attack_zombi.collider.gameObject.GetComponent <Pattrik>();
+      pattrik.healt -= Global.damage_zombie_attack * 2;
+      Transform bar_hel = attack_zombi.collider.gameObject.transform.FindChild ("healt");
       // Health bar width is 80 units at 100 health; 50 health gives 40.
-      bar_hel.localScale = new Vector3 (80 * myht * 0.01f, 5, 1);
+      bar_hel.localScale = new Vector3 (80 * pattrik.healt * 0.01f, 5, 1);
     }  
     else if (attack_zombi && attack && attack_zombi.transform.tag == "GARRI") {
-      Garry sto = attack_zombi.collider.gameObject.GetComponent <Garry>();
-      var mykz = (sto.healt = sto.healt - Global.damage_zombie_attack * 2) ;
-      Transform barhel = attack_zombi.collider.gameObject.transform.FindChild ("healt");
-      barhel.localScale = new Vector3 (60 * mykz * 0.01f, 5 ,1); 
+      Garry garry = attack_zombi.collider.gameObject.GetComponent <Garry>();
+      garry.healt -= Global.damage_zombie_attack * 2;
+      Transform bar_hel = attack_zombi.collider.gameObject.transform.FindChild ("healt");
+      bar_hel.localScale = new Vector3 (60 * garry.healt * 0.01f, 5 ,1); 
     } 
     else { // дом бьем
       Global.healt_dom -= Global.damage_zombie_attack / 2;
@@ -288,7 +288,7 @@ public class Zombie : MonoBehaviour
   private void zombi_dead () // смерть зомбика
   {
     // The huge health drop below keeps this from running twice for one zombie.
-    if (this.healt > -10000) {
+    if (healt > -10000) {
       GameObject newMon = (GameObject)Instantiate (FX_BONUS, new Vector3 (gameObject.transform.position.x, gameObject.transform.position.y + 6f, Global.global_z_coorodint), new Quaternion (0, 0, 0, 0)); 
       Global.num_score += 100;
       GameObject newBox = (GameObject)Instantiate (FX_ZOMBIDEAD, gameObject.transform.position, gameObject.transform.rotation);
@@ -304,7 +304,7 @@ public class Zombie : MonoBehaviour
         else {                       
           kolmon = Random.Range (1, 5);
         }
-        for (int i = 0; i < (kolmon); i ++) { 
+        for (int i = 0; i < kolmon; i ++) { 
           GameObject newMon2 = (GameObject)Instantiate (FX_MONET, new Vector3 (gameObject.transform.position.x, gameObject.transform.position.y, 0), gameObject.transform.rotation);
           if (newMon2) {
             newMon2.transform.Translate (0, 12f, 0);

@@ -33,17 +33,17 @@ public class box_destroy : MonoBehaviour
       if (variant == 0) {
         // Integer Random.Range gives 0 to 3, mapping to variants 1 to 4; variant stays set so this
         // runs once.
-        float mv = Random.Range(0, 4);
-        if (mv == 0) {
+        int roll = Random.Range(0, 4);
+        if (roll == 0) {
           variant = 1;           
         } 
-        if (mv == 1) {
+        if (roll == 1) {
           variant = 2;
         }
-        if (mv == 2) {
+        if (roll == 2) {
           variant = 3; 
         }
-        if (mv == 3) {
+        if (roll == 3) {
           variant = 4; 
         }
         // The effect is spawned 400 units nearer the camera, then the crate returns to its depth.

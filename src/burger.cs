@@ -21,17 +21,17 @@ public class burger : MonoBehaviour {
         attack = true;    
       }
       if (other.gameObject.tag == "GARRI") {
-        Garry actor4 = other.gameObject.GetComponent <Garry>();
-        var myrt = (actor4.healt = actor4.healt - Global.damage_zombie_attack * 3) ;
+        Garry garry = other.gameObject.GetComponent <Garry>();
+        garry.healt -= Global.damage_zombie_attack * 3;
         Transform healt = other.gameObject.transform.FindChild ("healt");
-        healt.localScale = new Vector3 (60 * myrt * 0.01f, 5, 1);
+        healt.localScale = new Vector3 (60 * garry.healt * 0.01f, 5, 1);
         attack = true;
       }
       if (other.gameObject.tag == "PATTRIK") {// добровольцы тормозамы             
-        Pattrik actor3 = other.gameObject.GetComponent <Pattrik>();
-        var myrt4r = (actor3.healt = actor3.healt - Global.damage_zombie_attack * 3) ;
-        Transform healtan = other.gameObject.transform.FindChild ("healt");
-        healtan.localScale = new Vector3 (80 * myrt4r * 0.01f, 5, 1);  
+        Pattrik pattrik = other.gameObject.GetComponent <Pattrik>();
+        pattrik.healt -= Global.damage_zombie_attack * 3;
+        Transform healt = other.gameObject.transform.FindChild ("healt");
+        healt.localScale = new Vector3 (80 * pattrik.healt * 0.01f, 5, 1);  
         attack = true;      
       }
       if (other.gameObject.tag == "DOMATTACK") {        

@@ -12,9 +12,9 @@ public class game_over : MonoBehaviour {
   void Awake () 
   {
     if (gameObject.name == "you_score") {
-      CCText myGOA = gameObject.GetComponent<CCText> ();
+      CCText txt = gameObject.GetComponent<CCText> ();
       // str_over must contain {0} for score and {1} for wave.
-      myGOA.Text = string.Format (Global.str_over, Global.num_score, Global.wave);
+      txt.Text = string.Format (Global.str_over, Global.num_score, Global.wave);
     }
   }
   void OnMouseOver () 
