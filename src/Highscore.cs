@@ -491,8 +491,7 @@ public class Highscore : MonoBehaviour
 						} else {
 							// The shortfall is shown as a negative number: 3 coins against a cost
 							// of 5 gives -2.
-							string str_temp = string.Format(Global.str_shop_moneyno,Global.num_monet-podarok_cost[counter]);
-							str_windows = str_temp;
+							str_windows = string.Format(Global.str_shop_moneyno,Global.num_monet-podarok_cost[counter]);
 						}
 					}
 				}
@@ -522,7 +521,7 @@ public class Highscore : MonoBehaviour
 			// friend lists. The textures of the previous page are destroyed before the new page
 			// loads.
 			for (int i = 0; i < 15; ++i) {
-				if ((bool)frends_texture[i])
+				if (frends_texture[i])
 					Destroy(frends_texture[i]);
 				
 				if (!string.IsNullOrEmpty(Global.frends_foto[i+frends_start]))
@@ -611,12 +610,12 @@ public class Highscore : MonoBehaviour
 		if (type>1)
 			type=8;
 		
-		loading_fps += 1.0f * Time.deltaTime;
+		loading_fps += Time.deltaTime;
 		int fps = Mathf.FloorToInt(loading_fps);
 		
 		// Type 0 cycles cells 0–7, and any type above 1 cycles cells 8–15. The frame advances as
 		// loading_fps grows with deltaTime.
-		GUI.DrawTextureWithTexCoords (new Rect(px, py, 32, 32), Loading,pos_loading_icon[(fps)%8+type]);
+		GUI.DrawTextureWithTexCoords (new Rect(px, py, 32, 32), Loading,pos_loading_icon[fps%8+type]);
 	}
 	
 	 IEnumerator LoadTexture(string url, int id_texture) {		 
