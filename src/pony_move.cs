@@ -296,10 +296,10 @@ void bonus_up_effect(Collider2D other)
 					Destroy(OBJ,2);
 					}
 
-					Zombie z_coord=rh.collider.gameObject.GetComponent<Zombie>();
+					Zombie zombi=rh.collider.gameObject.GetComponent<Zombie>();
 					
-					z_coord.healt-=damage;										
-					Global.zombi_healt=z_coord.healt;
+					zombi.healt-=damage;										
+					Global.zombi_healt=zombi.healt;
 					// The last zombie hit becomes the HUD target whose health bar is shown.
 					Global.zombi_attak=rh.collider.gameObject;
 					if (Global.menu_zombi_attak) {Global.menu_zombi_attak.SetActive(true);}
@@ -316,8 +316,8 @@ void bonus_up_effect(Collider2D other)
 			GameObject OBJ = (GameObject) Instantiate(brosok_burger, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y,Global.global_z_coorodint), gameObject.transform.rotation);
 					if (OBJ) {
 					OBJ.transform.Translate(0,4,0);
-					burger IS=OBJ.GetComponent<burger>();
-					IS.direct=_ikHanle.flip;
+					burger projectile=OBJ.GetComponent<burger>();
+					projectile.direct=_ikHanle.flip;
 					Destroy(OBJ,2);
 					}
 	}
@@ -403,8 +403,8 @@ void bonus_up_effect(Collider2D other)
 			}
 					if (OBJ) {
 					OBJ.transform.Translate(0,4,0);
-					roket IS=OBJ.GetComponent<roket>();
-					IS.direct=_ikHanle.flip;
+					roket projectile=OBJ.GetComponent<roket>();
+					projectile.direct=_ikHanle.flip;
 					Destroy(OBJ,2);
 					}
 						
