@@ -400,8 +400,7 @@ public class menu_game : MonoBehaviour
 				Global.star_send=true;
 				// The score is posted to the wall only when a vk_id is set.
 				if (!System.String.IsNullOrEmpty(Global.vk_id)) {	
-				string st=Global.str_send1;				
-				string res=string.Format(st, Global.num_score);
+				string res=string.Format(Global.str_send1, Global.num_score);
 				 
                 SocialManager.PostToWall(res);
 				}	
